@@ -31,7 +31,7 @@ namespace Outer
             enemiesSample = new EnemyEntity[5];
 
             enemiesSample[0] = new FalconEnemy(content, new EnemyMovingZigzag(), Vector3.Zero);
-            enemiesSample[1] = new GolbinEnemy(content, new EnemyMovingForward(), Vector3.Zero);
+            enemiesSample[1] = new GolemEnemy(content, new EnemyMovingForward(), Vector3.Zero);
             enemiesSample[2] = new FalconEnemy(content, new EnemyMovingLoopDown(), Vector3.Zero);
             enemiesSample[3] = new FalconEnemy(content, new EnemyMovingLoopDown(), Vector3.Zero);
             enemiesSample[4] = new PowerUpEntity(content, new EnemyMovingForward(), Vector3.Zero);

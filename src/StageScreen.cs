@@ -93,8 +93,8 @@ namespace Outer
             {
                 player = new PlayerEntity(content);
                 player.Position += Vector3.UnitX * 512 - Vector3.UnitY;
-                player.onDieEvent += new EventHandler(player_onDieEvent);
             }
+            player.onDieEvent += new EventHandler(player_onDieEvent);
 
             actionLayer.addChild(player);
             actionLayer.addChild(player.BulletControl);
