@@ -9,7 +9,7 @@ packages="xvfb xauth libgl1-mesa-dri ffmpeg libassimp5 fontconfig fonts-dejavu-c
   libopenal1 libopenal-dev libfreeimage3 libfreetype6 xdotool"
 if ! dpkg -s $packages > /dev/null 2>&1; then
   apt-get update
-  DEBIAN_FRONTEND=noninteractive apt-get install -y --no-install-recommends $packages
+  DEBIAN_FRONTEND=noninteractive apt-get install -y $packages
 fi
 
 case "$(uname -m)" in
