@@ -31,5 +31,4 @@ if [ "$rid" = linux-arm64 ]; then
 fi
 for t in ffmpeg ffprobe; do
   ln -sf "$(command -v $t)" "$app/mgcb-$t"
-  ln -sf "$(command -v $t)" "$tool/mgcb-$t"
 done

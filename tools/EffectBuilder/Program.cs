@@ -70,16 +70,14 @@ namespace EffectBuilder
                 parameters.Add(p);
             }
 
+            // Constant buffers: one a stage that has constants.
+            List<string> buffers = new[] { "vs", "ps" }.Where(stage => registers[stage] > 0).ToList();
             MemoryStream body = new MemoryStream();
             BinaryWriter w = new BinaryWriter(body);
-            // Constant buffers: one a stage that has constants.
-            List<string> buffers = new List<string>();
-            foreach (string stage in new[] { "vs", "ps" })
+            w.Write(buffers.Count);
+            foreach (string stage in buffers)
             {
                 List<Parameter> constants = parameters.Where(p => p.Stage == stage && p.Kind != "texture").ToList();
-                if (constants.Count == 0)
-                    continue;
-                buffers.Add(stage);
                 w.Write(stage + "_uniforms_vec4");
                 w.Write((short)(registers[stage] * 16));
                 w.Write(constants.Count);
@@ -89,12 +87,6 @@ namespace EffectBuilder
                     w.Write((ushort)(p.Register * 16));
                 }
             }
-            byte[] bufferTable = body.ToArray();
-
-            body = new MemoryStream();
-            w = new BinaryWriter(body);
-            w.Write(buffers.Count);
-            w.Write(bufferTable);
 
             w.Write(2);
             WriteShader(w, true, vertex, new List<Parameter>(), buffers.IndexOf("vs"));
