@@ -109,12 +109,12 @@ namespace Outer
                         vertices[lowerLeft].Position);
                     vertices[topRight].Normal = caculateNormal(
                         vertices[topRight].Position,
-                        vertices[topLeft].Position,
-                        vertices[lowerRight].Position);
-                    vertices[lowerLeft].Normal = caculateNormal(
-                        vertices[lowerLeft].Position,
                         vertices[lowerRight].Position,
                         vertices[topLeft].Position);
+                    vertices[lowerLeft].Normal = caculateNormal(
+                        vertices[lowerLeft].Position,
+                        vertices[topLeft].Position,
+                        vertices[lowerRight].Position);
                     vertices[lowerRight].Normal = caculateNormal(
                         vertices[lowerRight].Position,
                         vertices[topLeft].Position,

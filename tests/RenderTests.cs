@@ -82,8 +82,11 @@ namespace Outer.Tests
         {
             GameHost.Run(manager =>
             {
-                manager.AddScreen(new TerrainScreen());
+                TerrainScreen screen = new TerrainScreen();
+                manager.AddScreen(screen);
                 GameHost.Step(manager, 1.2);
+                TerrainObject terrain = GameHost.Field<TerrainObject>(screen, "terrain");
+                Assert.All(GameHost.Field<VertexPositionNormalTexture[]>(terrain, "vertices"), v => Assert.True(v.Normal.Y > 0));
                 GraphicsDevice device = manager.GraphicsDevice;
                 using (RenderTarget2D target = new RenderTarget2D(device, 800, 480, false, SurfaceFormat.Color, DepthFormat.Depth24))
                 {

@@ -24,9 +24,9 @@ void main()
     vec4 w = clamp(1.0 - abs(vec4(h) - vec4(0.0, 0.35, 0.65, 1.0)) / vec4(0.3, 0.25, 0.25, 0.3), 0.0, 1.0);
     weights = w / max(w.x + w.y + w.z + w.w, 0.001);
 
-    // Lit from either side, as the terrain is drawn from either side of its faces.
+    // LightDirection is the way the light travels: faces turned against it are lit.
     vec3 n = normalize((vec4(normal.xyz, 0.0) * world).xyz);
-    float diffuse = abs(dot(n, normalize(vs_uniforms_vec4[21].xyz)));
+    float diffuse = max(dot(n, -normalize(vs_uniforms_vec4[21].xyz)), 0.0);
     light = vs_uniforms_vec4[17].x * vs_uniforms_vec4[18] + vs_uniforms_vec4[19].x * diffuse * vs_uniforms_vec4[20];
 
     gl_Position.y = gl_Position.y * posFixup.y;
