@@ -202,7 +202,7 @@ namespace Outer
                     }
                 }
                 removedBullet.Clear();
-                if (enemy.Bouding.Intersects(player.Bouding))
+                if (enemy.IsAlive && enemy.Bouding.Intersects(player.Bouding))
                 {
                     // The enemy is removed only when the player actually takes the damage, so
                     // while GetDamage returns false the contact goes on being checked each frame.
@@ -242,8 +242,7 @@ namespace Outer
             ScreenManager.GraphicsDevice.Clear(backColor);
             // Culling is off so that the flat planes show from both sides, whichever way the
             // rotation turned them.
-            RasterizerState rasterizerState1 = new RasterizerState();
-            rasterizerState1.CullMode = CullMode.None;
+            RasterizerState rasterizerState1 = RasterizerState.CullNone;
             ScreenManager.GraphicsDevice.RasterizerState = rasterizerState1;
             ScreenManager.GraphicsDevice.BlendState = BlendState.AlphaBlend;
             foreach (ScrollView wind in windsView)
@@ -262,11 +261,11 @@ namespace Outer
             sprites.DrawString(score_font, player.Health.ToString(),
                 new Vector2(8 + 4, 0 + 4), Color.White);
             sprites.DrawString(score_font, player.Score.ToString(),
-                new Vector2(800 - score_font.MeasureString(player.Score.ToString()).X-4 - 16, 0),
-                Color.White);
-            sprites.DrawString(score_font, player.Score.ToString(),
                 new Vector2(800 - score_font.MeasureString(player.Score.ToString()).X - 16, 0 + 4),
                 Color.Black);
+            sprites.DrawString(score_font, player.Score.ToString(),
+                new Vector2(800 - score_font.MeasureString(player.Score.ToString()).X-4 - 16, 0),
+                Color.White);
             sprites.End();
         }
         /// <summary>

@@ -248,8 +248,7 @@ namespace Outer
             base.Draw(gameTime);
             ScreenManager.GraphicsDevice.Clear(Color.Black);
             // Culling is off so the flat planes show from either side.
-            RasterizerState rs = new RasterizerState();
-            rs.CullMode = CullMode.None; 
+            RasterizerState rs = RasterizerState.CullNone;
             ScreenManager.GraphicsDevice.RasterizerState = rs;
 
             groundControl.Draw(gameTime, ScreenManager.GraphicsDevice, Matrix.Identity, camera);

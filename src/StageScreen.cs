@@ -209,7 +209,7 @@ namespace Outer
 
                 // Contact removes the enemy only when the player accepted the damage, and hands
                 // over the enemy's extra weapon if it has one.
-                if (e.Bouding.Intersects(player.Bouding) && player.GetDamage(e.Power))
+                if (e.IsAlive && e.Bouding.Intersects(player.Bouding) && player.GetDamage(e.Power))
                 {
                     sparkEngine.Emit(gameTime, e.Position, 500, 8, 8);
                     activeEnemy.Remove(e);
@@ -248,8 +248,7 @@ namespace Outer
             ScreenManager.GraphicsDevice.Clear(backColor);
 
             // Culling is off so that planes rotated to face away from the camera still draw.
-            RasterizerState rs = new RasterizerState();
-            rs.CullMode = CullMode.None;
+            RasterizerState rs = RasterizerState.CullNone;
 
             ScreenManager.GraphicsDevice.RasterizerState = rs;
 
@@ -270,8 +269,8 @@ namespace Outer
             sb.DrawString(score_font, player.Health.ToString(), new Vector2( 8, 0), Color.Black);
             sb.DrawString(score_font, player.Health.ToString(), new Vector2(12, 4), Color.White);
             // The score is right-aligned against the 800-pixel width with a 16-pixel margin.
-            sb.DrawString(score_font, player.Score.ToString(), new Vector2(800 - score_font.MeasureString(player.Score.ToString()).X - 4 - 16, 0), Color.White);
             sb.DrawString(score_font, player.Score.ToString(), new Vector2(800 - score_font.MeasureString(player.Score.ToString()).X - 16, 4), Color.Black);
+            sb.DrawString(score_font, player.Score.ToString(), new Vector2(800 - score_font.MeasureString(player.Score.ToString()).X - 4 - 16, 0), Color.White);
             sb.End();
         }
 

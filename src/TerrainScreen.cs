@@ -102,7 +102,7 @@ namespace Outer
             terrainEffect.Time = time;
 
             // Scroll speed is per millisecond: 0.05 gives 50 units per second.
-            terrainPos -= movingSpeed * gameTime.ElapsedGameTime.Milliseconds;
+            terrainPos -= movingSpeed * (float)gameTime.ElapsedGameTime.TotalMilliseconds;
 
             // Once the strip has moved two tiles left, it jumps one tile right; tiles are
             // identical, so the jump is not seen.
@@ -118,8 +118,7 @@ namespace Outer
             base.Draw(gameTime);
             ScreenManager.GraphicsDevice.Clear(Color.Black);
             // Culling is turned off so the terrain shows from either side of its faces.
-            RasterizerState rs = new RasterizerState();
-            rs.CullMode = CullMode.None;
+            RasterizerState rs = RasterizerState.CullNone;
             ScreenManager.GraphicsDevice.RasterizerState = rs;
             for (int i = 0;i<5;i++)
             {
