@@ -132,10 +132,9 @@ namespace Outer
             {
                 camera.Position -= Vector3.UnitZ * 10.0f;
             }
-            List<BulletEntity> removedBullet;
             // The loop works on a copy because DestroyBullet changes ShootedBullet while it is
             // being walked.
-            removedBullet = new List<BulletEntity>(player.ShootedBullet);
+            List<BulletEntity> removedBullet = new List<BulletEntity>(player.ShootedBullet);
             foreach (BulletEntity bullet in removedBullet)
             {
                 if (bullet.Position.X > 1536.0f)
@@ -147,15 +146,14 @@ namespace Outer
             // Enemies waiting to spawn are released once the scrolled distance passes their
             // StartPos.X. The break stops at the first one not yet due, so the list must be kept
             // sorted by StartPos.X.
-            List<EnemyEntity> duplicatedEnemies;
-            duplicatedEnemies = new List<EnemyEntity>(enemies);
+            List<EnemyEntity> duplicatedEnemies = new List<EnemyEntity>(enemies);
             foreach (EnemyEntity enemy in duplicatedEnemies)
             {
                 if (enemy.StartPos.X < distance)
                 {
                     // A released enemy is moved to X 2500, to the right of the camera, so it
                     // enters from the right edge whatever its trigger distance was.
-                    enemy.StartPos = new Vector3(2500, (enemy.StartPos.Y), enemy.StartPos.Z);
+                    enemy.StartPos = new Vector3(2500, enemy.StartPos.Y, enemy.StartPos.Z);
                     activeEnemy.Add(enemy);
                     actionLayer.addChild(enemy);
                     enemies.Remove(enemy);
@@ -179,9 +177,7 @@ namespace Outer
                 removedBullet = new List<BulletEntity>(player.ShootedBullet);
                 foreach (BulletEntity bullet in removedBullet)
                 {
-                    BoundingBox bounding = enemy.Bouding;
-
-                    if (bounding.Intersects(bullet.Bouding))
+                    if (enemy.Bouding.Intersects(bullet.Bouding))
                     {
                         enemy.GetDamage(bullet.Position, bullet.Power);
                         if (!enemy.IsAlive)
@@ -242,8 +238,7 @@ namespace Outer
             ScreenManager.GraphicsDevice.Clear(backColor);
             // Culling is off so that the flat planes show from both sides, whichever way the
             // rotation turned them.
-            RasterizerState rasterizerState1 = RasterizerState.CullNone;
-            ScreenManager.GraphicsDevice.RasterizerState = rasterizerState1;
+            ScreenManager.GraphicsDevice.RasterizerState = RasterizerState.CullNone;
             ScreenManager.GraphicsDevice.BlendState = BlendState.AlphaBlend;
             foreach (ScrollView wind in windsView)
             {
@@ -251,8 +246,7 @@ namespace Outer
             }
             actionLayer.Draw(gameTime, ScreenManager.GraphicsDevice, Matrix.Identity, camera);
             ScreenManager.GraphicsDevice.BlendState = BlendState.Opaque;
-            SpriteBatch sprites;
-            sprites = ScreenManager.SpriteBatch;
+            SpriteBatch sprites = ScreenManager.SpriteBatch;
             sprites.Begin();
             // Health and score are each drawn twice, with a 4 pixel offset in a second colour, to
             // give a drop shadow. The 800 assumes the screen width used by the camera aspect.

@@ -93,8 +93,8 @@ namespace Outer
 
             // These are integer divisions, so a texture larger than the wall gives a scale of 0;
             // e.g. 3072/1024 = 3.
-            ground.Scale = new Vector3((float)(WALL_LENGTH / ground.Length), 0, (float)(WALL_HEIGHT / ground.Width));
-            layer1.Scale = new Vector3((float)(WALL_LENGTH / layer1.Length), 0, (float)(WALL_HEIGHT / layer1.Width));
+            ground.Scale = new Vector3(WALL_LENGTH / ground.Length, 0, WALL_HEIGHT / ground.Width);
+            layer1.Scale = new Vector3(WALL_LENGTH / layer1.Length, 0, WALL_HEIGHT / layer1.Width);
             ground.Position = new Vector3(-ground.RealWidth / 2, ground.RealLength / 2, 0);
             layer1.Position = new Vector3(-layer1.RealWidth / 2, 0, -layer1.RealLength / 2);
             // Only the ground is stood upright; the other layer stays flat.
@@ -248,8 +248,7 @@ namespace Outer
             base.Draw(gameTime);
             ScreenManager.GraphicsDevice.Clear(Color.Black);
             // Culling is off so the flat planes show from either side.
-            RasterizerState rs = RasterizerState.CullNone;
-            ScreenManager.GraphicsDevice.RasterizerState = rs;
+            ScreenManager.GraphicsDevice.RasterizerState = RasterizerState.CullNone;
 
             groundControl.Draw(gameTime, ScreenManager.GraphicsDevice, Matrix.Identity, camera);
             layer1Control.Draw(gameTime, ScreenManager.GraphicsDevice, Matrix.Identity, camera);

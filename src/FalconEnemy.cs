@@ -109,9 +109,7 @@ namespace Outer
 
         public override EnemyEntity Clone()
         {
-
-            FalconEnemy obj = new FalconEnemy(this);
-            return obj;
+            return new FalconEnemy(this);
         }
 
         public override void GetDamage(Vector3 point, int dam)

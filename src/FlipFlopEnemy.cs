@@ -59,9 +59,7 @@ namespace Outer
 
         public override EnemyEntity Clone()
         {
-
-            FlipFlopEnemy obj = new FlipFlopEnemy(this);
-            return obj;
+            return new FlipFlopEnemy(this);
         }
 
         public override void GetDamage(Vector3 point, int dam)

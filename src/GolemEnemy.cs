@@ -99,8 +99,7 @@ namespace Outer
 
         public override EnemyEntity Clone()
         {
-            GolemEnemy c = new GolemEnemy(this);
-            return c;
+            return new GolemEnemy(this);
         }
 
         public override void GetDamage(Vector3 point, int dam)

@@ -133,8 +133,7 @@ namespace Outer
 
         public override EnemyEntity Clone()
         {
-            PhoenixEnemy enemy = new PhoenixEnemy(this);
-            return enemy;
+            return new PhoenixEnemy(this);
         }
 
         /// <summary>

@@ -93,8 +93,7 @@ namespace Outer
             {
                 return false;
             }
-            Matrix temp = updateMatrix();
-            planeEffect.World =  temp * world;
+            planeEffect.World = updateMatrix() * world;
             planeEffect.View = camera.View;
             planeEffect.Projection = camera.Projection;
             planeEffect.Texture = texture;

@@ -106,7 +106,7 @@ namespace Outer
             sprites.Begin();
             // The shown score rises in step with progress. For a score of 120, at 1.5 seconds into
             // 3 it shows 60.
-            int s = (int)((float)score * caculatePos);
+            int s = (int)(score * caculatePos);
             sprites.DrawString(font, s.ToString(),
                 new Vector2((800 - font.MeasureString(s.ToString()).X) / 2, 200), Color.Black);
             sprites.DrawString(font, title,

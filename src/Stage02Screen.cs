@@ -49,8 +49,8 @@ namespace Outer
             // The Y scale of 0 flattens the wall. Repeat is scale over texture size, so a 256
             // pixel texture tiles twice across 512.
             wallSample.Scale = new Vector3(512, 0, 512);
-            wallSample.PlaneEffect.RepeatX = (float)wallSample.Scale.X / wallSample.Width;
-            wallSample.PlaneEffect.RepeatY = (float)wallSample.Scale.Z / wallSample.Length;
+            wallSample.PlaneEffect.RepeatX = wallSample.Scale.X / wallSample.Width;
+            wallSample.PlaneEffect.RepeatY = wallSample.Scale.Z / wallSample.Length;
             int num = 6;
             PlanarObject[] walls = new PlanarObject[num];
             float[] vectors = new float[num];
@@ -87,7 +87,7 @@ namespace Outer
                 // from -100 to 599.
                 windB[i].Position = new Vector3(3072 / num * (i % num), 1 + i / num * 2, random.Next(700) - 100);
                 // Higher rows scroll faster. Row 0 moves at 150 units a second and row 5 at 650.
-                vectors[i] = MOVING_SPEED * (1.5f + (float)(i / num));
+                vectors[i] = MOVING_SPEED * (1.5f + i / num);
             }
             ScrollView scroll1 = new ScrollView(
                 (num - 1) * 512, windB, vectors);
@@ -114,7 +114,7 @@ namespace Outer
                 // The height starts at 0, one unit below the matching strips of SetUpWind, so the
                 // two layers do not share a plane.
                 windB[i].Position = new Vector3(3072 / num * (i % num), i / num * 2, random.Next(700) - 100);
-                vectors[i] = MOVING_SPEED * (1.5f + (float)(i / num));
+                vectors[i] = MOVING_SPEED * (1.5f + i / num);
             }
             ScrollView scroll1 = new ScrollView(
                 (num - 1) * 512, windB, vectors);

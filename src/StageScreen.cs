@@ -248,9 +248,7 @@ namespace Outer
             ScreenManager.GraphicsDevice.Clear(backColor);
 
             // Culling is off so that planes rotated to face away from the camera still draw.
-            RasterizerState rs = RasterizerState.CullNone;
-
-            ScreenManager.GraphicsDevice.RasterizerState = rs;
+            ScreenManager.GraphicsDevice.RasterizerState = RasterizerState.CullNone;
 
             ScreenManager.GraphicsDevice.BlendState = BlendState.AlphaBlend;
 

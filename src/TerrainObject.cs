@@ -169,12 +169,11 @@ namespace Outer
             Vector3 root,
             Vector3 point1, Vector3 point2)
         {
-            Vector3 result;
             Vector3 vecXY = point1 - root;
             Vector3 vecXZ = point2 - root;
             // The normal follows the winding of root, point1, point2. A triangle with no area
             // gives a zero vector and a normalized NaN.
-            result = Vector3.Cross(vecXY, vecXZ);
+            Vector3 result = Vector3.Cross(vecXY, vecXZ);
             result.Normalize(); //让三角形法线向量为单位向量
             return result;
         }

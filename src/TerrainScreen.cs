@@ -118,8 +118,7 @@ namespace Outer
             base.Draw(gameTime);
             ScreenManager.GraphicsDevice.Clear(Color.Black);
             // Culling is turned off so the terrain shows from either side of its faces.
-            RasterizerState rs = RasterizerState.CullNone;
-            ScreenManager.GraphicsDevice.RasterizerState = rs;
+            ScreenManager.GraphicsDevice.RasterizerState = RasterizerState.CullNone;
             for (int i = 0;i<5;i++)
             {
                 // Each tile sits (Width - 1) * Scale.X further right, so neighbouring tiles share
