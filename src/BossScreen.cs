@@ -78,7 +78,7 @@ namespace Outer
                 new PlaneEffect(content));
             prepareSample();
             actionLayer = new EmptyObject();
-            actionLayer.Rotation = new Vector3((float)Math.PI / 2.0f, 0.0f, 0.0f);
+            actionLayer.Rotation = new Vector3(MathHelper.PiOver2, 0.0f, 0.0f);
             // The action layer is turned a quarter turn about X so that its local plane stands
             // upright, and it is placed 128 units in front of the back edge of the view box.
             actionLayer.Position = topLeft + Vector3.UnitZ * 128;

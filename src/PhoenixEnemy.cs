@@ -126,9 +126,9 @@ namespace Outer
         public override void Update(GameTime gameTime)
         {
             base.Update(gameTime);
-            phoenix_left_wing.Rotation = new Vector3(0, MathHelper.ToRadians(360) * (livedTime / FLIP_CYCLE) * 2, 0);
-            phoenix_right_wing.Rotation = new Vector3(0, -MathHelper.ToRadians(360) * (livedTime / FLIP_CYCLE), 0);
-            phoenix_core.Rotation = new Vector3(0, MathHelper.ToRadians(360) * (livedTime / FLIP_CYCLE) * 0.5f, 0);
+            phoenix_left_wing.Rotation = new Vector3(0, MathHelper.TwoPi * (livedTime / FLIP_CYCLE) * 2, 0);
+            phoenix_right_wing.Rotation = new Vector3(0, -MathHelper.TwoPi * (livedTime / FLIP_CYCLE), 0);
+            phoenix_core.Rotation = new Vector3(0, MathHelper.TwoPi * (livedTime / FLIP_CYCLE) * 0.5f, 0);
         }
 
         public override EnemyEntity Clone()

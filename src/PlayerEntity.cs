@@ -79,7 +79,7 @@ namespace Outer
         public PlayerEntity(ContentManager content)
         {
 
-            position = new Vector3(0, 0, 0);
+            position = Vector3.Zero;
             health = 99;
             state = PlayerState.Normal;
             weapon = new BasicGun(content);

@@ -73,7 +73,7 @@ namespace Outer
             {
                 views[i] = new PlanarObject(wall);
                 views[i].Position = new Vector3(512 * i, 0, 0);
-                speeds[i] = 100;
+                speeds[i] = MOVING_SPEED;
             }
 
             // Six 512 panels laid end to end; the scroll length is (6-1)*512 = 2560.
@@ -105,7 +105,7 @@ namespace Outer
                 // do not fight over depth, and Z is random in -100..599.
                 views[i].Position = new Vector3(3072 / count * (i % count), 1 + i / count * 2, random.Next(700) - 100);
                 // Later rows move faster: row 0 at 150, row 5 at 650 units per second.
-                speeds[i] = 100 * (1.5f + i / count);
+                speeds[i] = MOVING_SPEED * (1.5f + i / count);
             }
 
             // Every layer uses the wall's 2560 scroll length even though pieces reach further out.
@@ -133,7 +133,7 @@ namespace Outer
                 views[i] = new PlanarObject(wind);
                 views[i].Scale = new Vector3(views[i].Width * (1 + 0.5f * random.Next(3)), 1, views[i].Length);
                 views[i].Position = new Vector3(3072 / count * (i % count), i / count * 2, random.Next(500));
-                speeds[i] = 100 * (1.5f + i / count);
+                speeds[i] = MOVING_SPEED * (1.5f + i / count);
             }
 
             ScrollView view = new ScrollView((count - 1) * 512, views, speeds);
@@ -161,7 +161,7 @@ namespace Outer
                 views[i].Scale = new Vector3(views[i].Width * (2 + random.Next(4)), 1, views[i].Length);
                 views[i].Position = new Vector3(3072 / count * (i % count), i / count * 2, random.Next(500));
                 // Small wind runs faster than the others: row 0 at 200, row 5 at 700.
-                speeds[i] = 100 * (2 + i / count);
+                speeds[i] = MOVING_SPEED * (2 + i / count);
             }
 
             ScrollView view = new ScrollView((count - 1) * 512, views, speeds);

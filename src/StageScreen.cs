@@ -81,7 +81,7 @@ namespace Outer
             score_font = content.Load<SpriteFont>("score_font");
 
             camera = new PerspectiveCamera();
-            camera.Init(cameraPos, cameraTarget, cameraUp, MathHelper.ToRadians(90), (float)800 / 480, 1, 5000);
+            camera.Init(cameraPos, cameraTarget, cameraUp, MathHelper.ToRadians(90), 800f / 480, 1, 5000);
             distance = 0;
 
             prepareSample();
@@ -225,7 +225,7 @@ namespace Outer
 
             // Distance grows by 100 units per second, matching the enemy X spacing of 50 per
             // pixel: one column every half second.
-            distance += 100 * (float)gameTime.ElapsedGameTime.TotalSeconds;
+            distance += MOVING_SPEED * (float)gameTime.ElapsedGameTime.TotalSeconds;
             foreach (ScrollView v in windsView)
                 v.Update(gameTime);
 

@@ -38,7 +38,7 @@ namespace Outer
             base.LoadContent();
             
             camera = new PerspectiveCamera();
-            camera.Init(new Vector3(-72, 218, 0), new Vector3(0, 0, 0), -Vector3.UnitZ, MathHelper.ToRadians(90f), 5f / 3f, 1.0f, 5000.0f);
+            camera.Init(new Vector3(-72, 218, 0), Vector3.Zero, -Vector3.UnitZ, MathHelper.ToRadians(90f), 5f / 3f, 1.0f, 5000.0f);
 
             Texture2D heightMap = content.Load<Texture2D>("heightmap");
 
@@ -64,7 +64,7 @@ namespace Outer
             terrainControl = new EmptyObject();
             terrainControl.addChild(terrain);
 
-            terrainControl.Position = new Vector3(0, 0, 0);
+            terrainControl.Position = Vector3.Zero;
 
             time = 0;
             movingSpeed = 0.05f;
