@@ -134,8 +134,8 @@ namespace Outer
             }
             // The loop works on a copy because DestroyBullet changes ShootedBullet while it is
             // being walked.
-            List<BulletEntity> removedBullet = new List<BulletEntity>(player.ShootedBullet);
-            foreach (BulletEntity bullet in removedBullet)
+            List<BulletEntity> duplicatedBullets = new List<BulletEntity>(player.ShootedBullet);
+            foreach (BulletEntity bullet in duplicatedBullets)
             {
                 if (bullet.Position.X > 1536.0f)
                 {
@@ -174,8 +174,8 @@ namespace Outer
                     activeEnemy.Remove(enemy);
                     actionLayer.removeChild(enemy);
                 }
-                removedBullet = new List<BulletEntity>(player.ShootedBullet);
-                foreach (BulletEntity bullet in removedBullet)
+                duplicatedBullets = new List<BulletEntity>(player.ShootedBullet);
+                foreach (BulletEntity bullet in duplicatedBullets)
                 {
                     if (enemy.Bouding.Intersects(bullet.Bouding))
                     {
@@ -197,7 +197,7 @@ namespace Outer
                         break;
                     }
                 }
-                removedBullet.Clear();
+                duplicatedBullets.Clear();
                 if (enemy.IsAlive && enemy.Bouding.Intersects(player.Bouding))
                 {
                     // The enemy is removed only when the player actually takes the damage, so

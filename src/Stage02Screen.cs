@@ -53,18 +53,18 @@ namespace Outer
             wallSample.PlaneEffect.RepeatY = wallSample.Scale.Z / wallSample.Length;
             int num = 6;
             PlanarObject[] walls = new PlanarObject[num];
-            float[] vectors = new float[num];
+            float[] speeds = new float[num];
             for (int i = 0; i < num; i++)
             {
                 walls[i] = new PlanarObject(wallSample);
                 walls[i].Position = new Vector3(512 * i, 0, 0);
-                vectors[i] = MOVING_SPEED;
+                speeds[i] = MOVING_SPEED;
             }
-            ScrollView scroll1 = new ScrollView(
-                (num - 1) * 512, walls, vectors);
-            scroll1.Rotation = new Vector3(MathHelper.Pi / 2, 0, 0);
-            scroll1.Position = topLeft;
-            windsView.Add(scroll1);
+            ScrollView scroll = new ScrollView(
+                (num - 1) * 512, walls, speeds);
+            scroll.Rotation = new Vector3(MathHelper.Pi / 2, 0, 0);
+            scroll.Position = topLeft;
+            windsView.Add(scroll);
         }
 
         private void SetUpWind()
@@ -78,7 +78,7 @@ namespace Outer
 
             int num = 6;
             PlanarObject[] windB = new PlanarObject[num * 6];
-            float[] vectors = new float[num * 6];
+            float[] speeds = new float[num * 6];
             for (int i = 0; i < num * 6; i++)
             {
                 windB[i] = new PlanarObject(windSample);
@@ -87,13 +87,13 @@ namespace Outer
                 // from -100 to 599.
                 windB[i].Position = new Vector3(3072 / num * (i % num), 1 + i / num * 2, random.Next(700) - 100);
                 // Higher rows scroll faster. Row 0 moves at 150 units a second and row 5 at 650.
-                vectors[i] = MOVING_SPEED * (1.5f + i / num);
+                speeds[i] = MOVING_SPEED * (1.5f + i / num);
             }
-            ScrollView scroll1 = new ScrollView(
-                (num - 1) * 512, windB, vectors);
-            scroll1.Rotation = new Vector3(MathHelper.Pi / 2, 0, 0);
-            scroll1.Position = topLeft + Vector3.UnitZ;
-            windsView.Add(scroll1);
+            ScrollView scroll = new ScrollView(
+                (num - 1) * 512, windB, speeds);
+            scroll.Rotation = new Vector3(MathHelper.Pi / 2, 0, 0);
+            scroll.Position = topLeft + Vector3.UnitZ;
+            windsView.Add(scroll);
         }
 
         private void SetUpWind2()
@@ -107,20 +107,20 @@ namespace Outer
 
             int num = 6;
             PlanarObject[] windB = new PlanarObject[num * 6];
-            float[] vectors = new float[num * 6];
+            float[] speeds = new float[num * 6];
             for (int i = 0; i < num * 6; i++)
             {
                 windB[i] = new PlanarObject(windSample);
                 // The height starts at 0, one unit below the matching strips of SetUpWind, so the
                 // two layers do not share a plane.
                 windB[i].Position = new Vector3(3072 / num * (i % num), i / num * 2, random.Next(700) - 100);
-                vectors[i] = MOVING_SPEED * (1.5f + i / num);
+                speeds[i] = MOVING_SPEED * (1.5f + i / num);
             }
-            ScrollView scroll1 = new ScrollView(
-                (num - 1) * 512, windB, vectors);
-            scroll1.Rotation = new Vector3(MathHelper.Pi / 2, 0, 0);
-            scroll1.Position = topLeft + Vector3.UnitZ;
-            windsView.Add(scroll1);
+            ScrollView scroll = new ScrollView(
+                (num - 1) * 512, windB, speeds);
+            scroll.Rotation = new Vector3(MathHelper.Pi / 2, 0, 0);
+            scroll.Position = topLeft + Vector3.UnitZ;
+            windsView.Add(scroll);
         }
     }
 }
