@@ -42,13 +42,13 @@ namespace Outer
                     currEnergy = MAX_ENERGY_TIME;
                 }
             }
-            if (currEnergy >= 1)
+            if (currEnergy >= MAX_ENERGY_TIME)
                 currEnergy = MAX_ENERGY_TIME;
         }
 
         public List<BulletEntity> Shoot(Vector3 origin)
         {
-            List<BulletEntity> result = new List<Outer.BulletEntity>();
+            List<BulletEntity> result = new List<BulletEntity>();
             // Shots need at least 0.2 s between them, and the timer resets even when an overloaded
             // gun fires nothing.
             if (spacingPos >= 0.2f)
